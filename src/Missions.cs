@@ -1,0 +1,175 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class Missions : MonoBehaviour {
+
+    public AudioClip clip;          //Audioclip for typing sound. 
+    int l;                          //initiate length of the string
+    public TextMesh missionTextMesh;    //ui type lable
+    private string mission1 = string.Empty;   //first mission
+    public AudioSource audioSource; //to play audio
+    string mission2 = "Criminal is Breaking Out his Gang Members";      //second mission
+    public bool isMissionTyping;    //set once the mission text has finished typing
+
+   
+	
+    void Start() {
+        //to check the current scene and assign the missions accordingly.
+        if (Application.loadedLevel == 2) { 
+            mission1 = "Control bull and plow all fields.";
+            StartMissionMessage(0.1f, mission1);
+        }
+        else if (Application.loadedLevel == 3)
+        {
+            mission1 = "Control bull and cultivate all fields.";
+            StartMissionMessage(0.1f, mission1);
+        }
+        else if (Application.loadedLevel == 4)
+        {
+            mission1 = "Spray water and smooth the surface of \nthe field.";
+            StartMissionMessage(0.1f, mission1);
+        }
+        else if (Application.loadedLevel == 5)
+        {
+            mission1 = "Control and drive harvester and harvest\n the crops.";
+            StartMissionMessage(0.1f, mission1);
+        }
+        else if (Application.loadedLevel == 6)
+        {
+            mission1 = "Drive bull cart and drop the crops to \ntheir destination.";
+            StartMissionMessage(0.1f, mission1);
+        }
+
+        else if (Application.loadedLevel == 7)
+        {
+            mission1 = "Control bull and plow all fields.";
+            StartMissionMessage(0.1f, mission1);
+        }
+        else if (Application.loadedLevel == 8)
+        {
+            mission1 = "Control bull and cultivate all fields.";
+            StartMissionMessage(0.1f, mission1);
+        }
+        else if (Application.loadedLevel == 9)
+        {
+            mission1 = "Spray water and smooth the surface of \nthe field.";
+            StartMissionMessage(0.1f, mission1);
+        }
+        else if (Application.loadedLevel == 10)
+        {
+            mission1 = "Control and drive harvester and harvest\n the crops.";
+            StartMissionMessage(0.1f, mission1);
+        }
+        else if (Application.loadedLevel == 11)
+        {
+            mission1 = "Drive bull cart and drop the crops to \ntheir destination.";
+            StartMissionMessage(0.1f, mission1);
+        }
+
+        else if (Application.loadedLevel == 12)
+        {
+            mission1 = "Control bull and plow all fields.";
+            StartMissionMessage(0.1f, mission1);
+        }
+        else if (Application.loadedLevel == 13)
+        {
+            mission1 = "Control bull and cultivate all fields.";
+            StartMissionMessage(0.1f, mission1);
+        }
+        else if (Application.loadedLevel == 14)
+        {
+            mission1 = "Spray water and smooth the surface of \nthe field.";
+            StartMissionMessage(0.1f, mission1);
+        }
+        else if (Application.loadedLevel == 15)
+        {
+            mission1 = "Control and drive harvester and harvest\n the crops.";
+            StartMissionMessage(0.1f, mission1);
+        }
+        else if (Application.loadedLevel == 16)
+        {
+            mission1 = "Drive bull cart and drop the crops to \ntheir destination.";
+            StartMissionMessage(0.1f, mission1);
+        }
+    }
+    void Update() {
+ 
+    }
+
+    public void StartMissionMessage(float showtime, string str) {
+        // Ends any running chain first; otherwise two chains would each append a character on
+        // every tick.
+        StopAllCoroutines();
+        missionTextMesh.gameObject.SetActive(true);
+        isMissionTyping = false;
+        StartCoroutine(MissionCorutine(showtime, str));
+    }
+    public void StartMissionMessage() {
+        missionTextMesh.gameObject.SetActive(true);
+        isMissionTyping = false;
+        StartCoroutine(MissionCorutine2(mission2));
+    }
+
+    /// <summary>
+    /// Types one character per tick and then restarts itself, stopping once missionOne sets
+    /// isMissionTyping. At t = 0.1, a 33-character mission takes 34 ticks, about 3.4 seconds, with
+    /// a click on every tick.
+    /// </summary>
+    IEnumerator MissionCorutine(float t, string str) {
+        if (!isMissionTyping) {
+            yield return new WaitForSeconds(t);
+            audioSource.GetComponent<AudioSource>().PlayOneShot(clip);
+            missionOne(str);
+            StartCoroutine(MissionCorutine(t, str));
+        }
+    }
+
+    IEnumerator MissionCorutine2(string str) {
+        if (!isMissionTyping) {
+            yield return new WaitForSeconds(0.1f);
+            audioSource.GetComponent<AudioSource>().PlayOneShot(clip);
+            missionTwo(str);
+            StartCoroutine(MissionCorutine2(str));
+        }
+    }
+
+    /// <summary>
+    /// Takes its length from st but its characters from mission1, so callers must pass mission1
+    /// itself. Each call appends one character and advances l; once l reaches the end it sets
+    /// isMissionTyping so the chain stops.
+    /// </summary>
+    public void missionOne(string st) {
+        if (l < st.Length) {
+            // Appends to whatever the text mesh already holds, so any text in it at start stays in
+            // front of the mission.
+            missionTextMesh.text = missionTextMesh.text + mission1[l];
+            l++;
+        }
+
+        else {
+            isMissionTyping = true;
+            // Invoke finds the method by name, so this string must match DeActiveUIlable exactly.
+            Invoke("DeActiveUIlable", 2);
+        }
+    }
+
+    /// <summary>
+    /// Uses the same counter l as missionOne, so l must be at zero when this message begins.
+    /// </summary>
+    public void missionTwo(string st) {
+        if (l < st.Length) {
+            missionTextMesh.text = missionTextMesh.text + mission2[l];
+            l++;
+        }
+        else {
+            isMissionTyping = true;
+            Invoke("DeActiveUIlable", 5);
+        }
+    }
+
+    void DeActiveUIlable() {
+    }
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class dropSlaps : MonoBehaviour {
+	
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+	
+	/// <summary>
+	/// Only logs when a "craft" collider enters; it changes no state.
+	/// </summary>
+	void OnTriggerEnter (Collider col){
+		if(col.GetComponent<Collider>().tag=="craft")
+		{
+			print("craft");
+		}
+	
+	}
+}
