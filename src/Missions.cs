@@ -101,15 +101,22 @@ public class Missions : MonoBehaviour {
 
     public void StartMissionMessage(float showtime, string str) {
         // Ends any running chain first; otherwise two chains would each append a character on
-        // every tick.
+        // every tick. A pending hide from an earlier message would hide this one.
         StopAllCoroutines();
+        CancelInvoke();
         missionTextMesh.gameObject.SetActive(true);
         isMissionTyping = false;
+        l = 0;
+        missionTextMesh.text = "";
         StartCoroutine(MissionCorutine(showtime, str));
     }
     public void StartMissionMessage() {
+        StopAllCoroutines();
+        CancelInvoke();
         missionTextMesh.gameObject.SetActive(true);
         isMissionTyping = false;
+        l = 0;
+        missionTextMesh.text = "";
         StartCoroutine(MissionCorutine2(mission2));
     }
 
@@ -137,15 +144,14 @@ public class Missions : MonoBehaviour {
     }
 
     /// <summary>
-    /// Takes its length from st but its characters from mission1, so callers must pass mission1
-    /// itself. Each call appends one character and advances l; once l reaches the end it sets
+    /// Each call appends one character of st and advances l; once l reaches the end it sets
     /// isMissionTyping so the chain stops.
     /// </summary>
     public void missionOne(string st) {
         if (l < st.Length) {
-            // Appends to whatever the text mesh already holds, so any text in it at start stays in
-            // front of the mission.
-            missionTextMesh.text = missionTextMesh.text + mission1[l];
+            // StartMissionMessage empties the text mesh and sets l back, so each message starts
+            // from its first character.
+            missionTextMesh.text = missionTextMesh.text + st[l];
             l++;
         }
 
@@ -171,5 +177,6 @@ public class Missions : MonoBehaviour {
     }
 
     void DeActiveUIlable() {
+        missionTextMesh.gameObject.SetActive(false);
     }
 }

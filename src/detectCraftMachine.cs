@@ -79,10 +79,10 @@ public class detectCraftMachine : MonoBehaviour {
 			TimeController.Percentage+=2.0f;
 		}
 		waitLifter.GetComponent<Rigidbody>().isKinematic=false;
-		// Clearing this sends the next drop to placeSalps2. Resetting lifter.isPicked lets another
+		// Clearing this sends the next drop to placeSalps2. Resetting fixRods.isPicked lets another
 		// load be picked up.
 		TimeController.isfirsttime=false;
-		lifter.isPicked=false;
+		fixRods.isPicked=false;
 	}
 	
 	IEnumerator placeSalps2()

@@ -77,8 +77,8 @@ public class excavatorselectionscript : MonoBehaviour {
 		
 			
 		
-			// Written every frame, always as 1, whichever machine is shown.
-			PlayerPrefs.SetInt("choice",1);	
+			// Written every frame: the machine shown.
+			PlayerPrefs.SetInt("choice",exnumber);	
 			print ("update");
 			if (exnumber==1) {
 				

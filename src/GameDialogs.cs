@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// On the main camera. Dia_Success shows the level's success dialog, hides the current on-screen
+/// control and stops the car. The level scripts call it on every frame once done, so it must be
+/// safe to call again.
+/// </summary>
+public class GameDialogs : MonoBehaviour {
+	
+	public GameObject successDialog;
+	public GameObject joyStick1;
+	public GameObject car;
+	
+	public void Dia_Success () {
+		successDialog.SetActive(true);
+		joyStick1.SetActive(false);
+		car.GetComponent<Rigidbody>().isKinematic=true;
+	}
+}
