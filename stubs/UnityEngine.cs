@@ -18,7 +18,6 @@ public struct Vector3 {
 	public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 	public static Vector3 zero => new Vector3(0, 0, 0);
 	public static Vector3 forward => new Vector3(0, 0, 1);
-	public static Vector3 up => new Vector3(0, 1, 0);
 	public static Vector3 down => new Vector3(0, -1, 0);
 	public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 	public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -67,7 +66,6 @@ public class WaitForSeconds { internal readonly float seconds; public WaitForSec
 public static class Time {
 	internal static double now;
 	public static float deltaTime;
-	public static float time => (float)now;
 }
 
 public static class Debug {
@@ -166,7 +164,6 @@ public class Transform : Component {
 	public Vector3 localPosition;
 	public Quaternion localRotation = Quaternion.identity;
 	public Vector3 localScale = new Vector3(1, 1, 1);
-	public int childCount => children.Count;
 	public Transform GetChild(int index) => children[index];
 	internal Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
 	public Transform parent {
@@ -326,7 +323,7 @@ public static class Engine {
 	internal static readonly List<GameObject> objects = new List<GameObject>();
 	internal static readonly List<Object> doomed = new List<Object>();
 	static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
-	public static int frameCount;
+	internal static int frameCount;
 
 	/// <summary>Empties the scene and sets the clock and input back, before a level is built.</summary>
 	public static void Clear() {
