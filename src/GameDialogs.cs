@@ -2,8 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// On the main camera. Dia_Success shows the level's success dialog, hides the current on-screen
-/// control and stops the car. The level scripts call it on every frame once done, so it must be
-/// safe to call again.
+/// control and stops the car. The level scripts call it once a level is done.
 /// </summary>
 public class GameDialogs : MonoBehaviour {
 	

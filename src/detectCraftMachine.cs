@@ -12,6 +12,7 @@ public class detectCraftMachine : MonoBehaviour {
 	public GameObject [] slapsBundle1;
 	public GameObject [] slapsBundle2;
 	private bool isFirstTime=true;
+	private bool isComplete;
 	
 	// Use this for initialization
 	void Start () {
@@ -21,8 +22,9 @@ public class detectCraftMachine : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if(TimeController.Percentage>=100.0f)
+		if(TimeController.Percentage>=100.0f && !isComplete)
 		{
+			isComplete=true;
 			StartCoroutine("levelComplete");	
 		}
 	}

@@ -7,6 +7,7 @@ public class detectFarm : MonoBehaviour {
 	public GameObject mainCam; 
 	public GameObject harvester; 
 	private float percet;
+	private bool isComplete;
 	
 	
 	// Use this for initialization
@@ -24,7 +25,10 @@ public class detectFarm : MonoBehaviour {
 			// Forced to 100 because the floored value would stop at 99.
 			TimeController.Percentage=100.0f;
 			harvester.GetComponent<Rigidbody>().isKinematic=true;
-			StartCoroutine("levelComplete");
+			// The floored value is forced again every frame; the dialog is started only once.
+			if(!isComplete)
+				StartCoroutine("levelComplete");
+			isComplete=true;
 		}
 	}
 	

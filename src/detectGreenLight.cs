@@ -16,6 +16,7 @@ public class detectGreenLight : MonoBehaviour {
 	private bool isFirstTime=true;
 	private bool isSecondTime=true;
 	private bool isThirdTime=true;
+	private bool isComplete;
 
 	
 	// Use this for initialization
@@ -29,8 +30,9 @@ public class detectGreenLight : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if(TimeController.Percentage>=100.0f)
+		if(TimeController.Percentage>=100.0f && !isComplete)
 		{
+			isComplete=true;
 			StartCoroutine("levelComplete");	
 		}
 		

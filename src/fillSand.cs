@@ -54,10 +54,11 @@ public class fillSand : MonoBehaviour {
 		    isfilled=true;
 		}
 		// A drop needs canDrop, which only OnTriggerExit sets, and a filled load. Clearing canDrop
-		// makes it happen once per exit.
+		// and isfilled makes it happen once per exit and fill.
 		if(canDrop && angle<=-0.18 && isfilled)
 		{
 			canDrop=false;
+			isfilled=false;
 			print (" Hurra! Sand has droped......");
 			stone.localScale=new Vector3(0.0f,0.0f,0.0f);
 			stoneParticle.SetActive(true);

@@ -17,6 +17,7 @@ public class fixSlaps : MonoBehaviour {
 	
 	public GameObject craftMachine;
 	public GameObject slapsBundle;
+	private bool isComplete;
 	
 	// Use this for initialization
 	void Start () {
@@ -25,9 +26,10 @@ public class fixSlaps : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Each slab adds 1. Once 92 are placed, progress snaps to 100 and the crane is frozen.
-		if(TimeController.Percentage>=92.0f )
+		// Each slab adds 1. Once 92 are placed, progress snaps to 100 and the crane is frozen, once.
+		if(TimeController.Percentage>=92.0f && !isComplete)
 		{
+		   isComplete=true;
 		   TimeController.Percentage=100.0f;
 		   craftMachine.GetComponent<Rigidbody>().isKinematic=true;
 		   StartCoroutine("levelComplete");	

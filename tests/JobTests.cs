@@ -20,6 +20,13 @@ public class JobTests {
 
 	static int Lines(string log, string line) => log.Split('\n').Count(l => l.Trim() == line);
 
+	/// <summary>A level's success dialog, once closed, is not shown again.</summary>
+	static void ShownOnce(Level level) {
+		level.dialog.SetActive(false);
+		Run(2);
+		Assert.False(level.Success);
+	}
+
 	[Fact]
 	public void MissionBriefingTypesTheLevelsMissionAndHidesIt() {
 		var level = new MissionsLevel(5);
@@ -221,6 +228,7 @@ public class JobTests {
 		Assert.All(level.placed3, rod => Assert.True(rod.activeSelf));
 		Run(1);
 		Assert.True(level.Success);
+		ShownOnce(level);
 	}
 
 	[Fact]
@@ -239,6 +247,7 @@ public class JobTests {
 		Assert.All(level.pieces2, piece => Assert.True(piece.activeSelf));
 		Assert.Equal(100, TimeController.Percentage);
 		Assert.True(level.Success);
+		ShownOnce(level);
 	}
 
 	[Fact]
@@ -255,6 +264,7 @@ public class JobTests {
 		Assert.Equal(0.54f, level.bundle.transform.localScale.y, 3);
 		Assert.True(level.crane.GetComponent<Rigidbody>().isKinematic);
 		Assert.True(level.Success);
+		ShownOnce(level);
 	}
 
 	[Fact]
@@ -280,6 +290,7 @@ public class JobTests {
 		Assert.Equal(100, TimeController.Percentage);
 		Assert.True(level.harvester.GetComponent<Rigidbody>().isKinematic);
 		Assert.True(level.Success);
+		ShownOnce(level);
 	}
 
 	[Fact]
