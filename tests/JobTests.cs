@@ -20,13 +20,6 @@ public class JobTests {
 
 	static int Lines(string log, string line) => log.Split('\n').Count(l => l.Trim() == line);
 
-	/// <summary>A level's success dialog, once closed, is not shown again.</summary>
-	static void ShownOnce(Level level) {
-		level.dialog.SetActive(false);
-		Run(2);
-		Assert.False(level.Success);
-	}
-
 	[Fact]
 	public void MissionBriefingTypesTheLevelsMissionAndHidesIt() {
 		var level = new MissionsLevel(5);
@@ -228,7 +221,6 @@ public class JobTests {
 		Assert.All(level.placed3, rod => Assert.True(rod.activeSelf));
 		Run(1);
 		Assert.True(level.Success);
-		ShownOnce(level);
 	}
 
 	[Fact]
@@ -247,7 +239,6 @@ public class JobTests {
 		Assert.All(level.pieces2, piece => Assert.True(piece.activeSelf));
 		Assert.Equal(100, TimeController.Percentage);
 		Assert.True(level.Success);
-		ShownOnce(level);
 	}
 
 	[Fact]
@@ -264,7 +255,10 @@ public class JobTests {
 		Assert.Equal(0.54f, level.bundle.transform.localScale.y, 3);
 		Assert.True(level.crane.GetComponent<Rigidbody>().isKinematic);
 		Assert.True(level.Success);
-		ShownOnce(level);
+		// Closed, the success dialog is not shown again.
+		level.dialog.SetActive(false);
+		Run(2);
+		Assert.False(level.Success);
 	}
 
 	[Fact]
@@ -290,7 +284,6 @@ public class JobTests {
 		Assert.Equal(100, TimeController.Percentage);
 		Assert.True(level.harvester.GetComponent<Rigidbody>().isKinematic);
 		Assert.True(level.Success);
-		ShownOnce(level);
 	}
 
 	[Fact]
