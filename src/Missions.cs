@@ -128,7 +128,7 @@ public class Missions : MonoBehaviour {
     IEnumerator MissionCorutine(float t, string str) {
         if (!isMissionTyping) {
             yield return new WaitForSeconds(t);
-            audioSource.GetComponent<AudioSource>().PlayOneShot(clip);
+            audioSource.PlayOneShot(clip);
             missionOne(str);
             StartCoroutine(MissionCorutine(t, str));
         }
@@ -137,7 +137,7 @@ public class Missions : MonoBehaviour {
     IEnumerator MissionCorutine2(string str) {
         if (!isMissionTyping) {
             yield return new WaitForSeconds(0.1f);
-            audioSource.GetComponent<AudioSource>().PlayOneShot(clip);
+            audioSource.PlayOneShot(clip);
             missionTwo(str);
             StartCoroutine(MissionCorutine2(str));
         }

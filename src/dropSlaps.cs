@@ -16,7 +16,7 @@ public class dropSlaps : MonoBehaviour {
 	/// Only logs when a "craft" collider enters; it changes no state.
 	/// </summary>
 	void OnTriggerEnter (Collider col){
-		if(col.GetComponent<Collider>().tag=="craft")
+		if(col.tag=="craft")
 		{
 			print("craft");
 		}

@@ -67,7 +67,7 @@ public class fillSand : MonoBehaviour {
 	
 	
 	void OnTriggerExit (Collider col){
-		if(col.GetComponent<Collider>().tag=="sand" || col.GetComponent<Collider>().tag=="con")
+		if(col.tag=="sand" || col.tag=="con")
 		{ 
 		    print ("it's Sand......");
 		    canFill=false;
@@ -78,7 +78,7 @@ public class fillSand : MonoBehaviour {
 	
 	}
 	void OnTriggerEnter(Collider col){
-		if(col.GetComponent<Collider>().tag=="sand")
+		if(col.tag=="sand")
 		{    
 			print ("it's Sand......");
 			// stone is set only here, and each load's particle object must be its first child.
@@ -86,7 +86,7 @@ public class fillSand : MonoBehaviour {
 			stoneParticle=stone.GetChild(0).gameObject;
 			canFill=true;
 		}
-		else if(col.GetComponent<Collider>().tag=="con")
+		else if(col.tag=="con")
 		{
 			stone = transform.GetChild(1);
 			stoneParticle=stone.GetChild(0).gameObject;

@@ -39,10 +39,10 @@ public class fixRods : MonoBehaviour {
 		// A forward ray 8 units long. The offsets are added in world axes and are not rotated with
 		// the vehicle.
 		var fwd = transform.TransformDirection (Vector3.forward*8);
-		Debug.DrawRay(transform.position+new Vector3(frontoffSets.x,frontoffSets.y,frontoffSets.z),fwd,Color.red);
+		Debug.DrawRay(transform.position+frontoffSets,fwd,Color.red);
 		// Only one "pizza3" can be held at a time. The static isPicked is cleared by
 		// detectGreenLight once the rods are placed.
-		if (Physics.Raycast (transform.position+new Vector3(frontoffSets.x,frontoffSets.y,frontoffSets.z), fwd,out hit,8) && hit.collider.tag == "pizza3" && !isPicked) {
+		if (Physics.Raycast (transform.position+frontoffSets, fwd,out hit,8) && hit.collider.tag == "pizza3" && !isPicked) {
 			
 			print ("it is working....");
 			isPicked=true;

@@ -35,10 +35,10 @@ public class fixSlaps : MonoBehaviour {
 		   StartCoroutine("levelComplete");	
 		}
 		var fwd = transform.TransformDirection (Vector3.down*2);
-		Debug.DrawRay(transform.position+new Vector3(frontoffSets.x,frontoffSets.y,frontoffSets.z),fwd,Color.red);
+		Debug.DrawRay(transform.position+frontoffSets,fwd,Color.red);
 		// A downward ray 2 units long. Each slab hit has its BoxCollider disabled, so it is
 		// counted only once.
-		if (Physics.Raycast (transform.position+new Vector3(frontoffSets.x,frontoffSets.y,frontoffSets.z), fwd,out hit,2) && hit.collider.tag == "slap") {
+		if (Physics.Raycast (transform.position+frontoffSets, fwd,out hit,2) && hit.collider.tag == "slap") {
 			
 			print ("it is working....");
 			hit.collider.gameObject.GetComponent<BoxCollider>().enabled=false;
