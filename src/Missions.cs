@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public class Missions : MonoBehaviour {
 
     public AudioClip clip;          //Audioclip for typing sound. 
-    int l;                          //initiate length of the string
+    int typedCount;                 //characters of the message typed so far
     public TextMesh missionTextMesh;    //ui type lable
     private string mission1 = string.Empty;   //first mission
     public AudioSource audioSource; //to play audio
@@ -106,18 +106,18 @@ public class Missions : MonoBehaviour {
         CancelInvoke();
         missionTextMesh.gameObject.SetActive(true);
         isMissionTyping = false;
-        l = 0;
+        typedCount = 0;
         missionTextMesh.text = "";
-        StartCoroutine(MissionCorutine(showtime, str));
+        StartCoroutine(MissionCoroutine(showtime, str));
     }
     public void StartMissionMessage() {
         StopAllCoroutines();
         CancelInvoke();
         missionTextMesh.gameObject.SetActive(true);
         isMissionTyping = false;
-        l = 0;
+        typedCount = 0;
         missionTextMesh.text = "";
-        StartCoroutine(MissionCorutine2(mission2));
+        StartCoroutine(MissionCoroutine2(mission2));
     }
 
     /// <summary>
@@ -125,34 +125,34 @@ public class Missions : MonoBehaviour {
     /// isMissionTyping. At t = 0.1, a 33-character mission takes 34 ticks, about 3.4 seconds, with
     /// a click on every tick.
     /// </summary>
-    IEnumerator MissionCorutine(float t, string str) {
+    IEnumerator MissionCoroutine(float t, string str) {
         if (!isMissionTyping) {
             yield return new WaitForSeconds(t);
             audioSource.PlayOneShot(clip);
             missionOne(str);
-            StartCoroutine(MissionCorutine(t, str));
+            StartCoroutine(MissionCoroutine(t, str));
         }
     }
 
-    IEnumerator MissionCorutine2(string str) {
+    IEnumerator MissionCoroutine2(string str) {
         if (!isMissionTyping) {
             yield return new WaitForSeconds(0.1f);
             audioSource.PlayOneShot(clip);
             missionTwo(str);
-            StartCoroutine(MissionCorutine2(str));
+            StartCoroutine(MissionCoroutine2(str));
         }
     }
 
     /// <summary>
-    /// Each call appends one character of st and advances l; once l reaches the end it sets
-    /// isMissionTyping so the chain stops.
+    /// Each call appends one character of st and advances typedCount; once typedCount reaches the
+    /// end it sets isMissionTyping so the chain stops.
     /// </summary>
     public void missionOne(string st) {
-        if (l < st.Length) {
-            // StartMissionMessage empties the text mesh and sets l back, so each message starts
-            // from its first character.
-            missionTextMesh.text = missionTextMesh.text + st[l];
-            l++;
+        if (typedCount < st.Length) {
+            // StartMissionMessage empties the text mesh and sets typedCount back, so each message
+            // starts from its first character.
+            missionTextMesh.text = missionTextMesh.text + st[typedCount];
+            typedCount++;
         }
 
         else {
@@ -163,12 +163,13 @@ public class Missions : MonoBehaviour {
     }
 
     /// <summary>
-    /// Uses the same counter l as missionOne, so l must be at zero when this message begins.
+    /// Uses the same counter typedCount as missionOne, so typedCount must be at zero when this
+    /// message begins.
     /// </summary>
     public void missionTwo(string st) {
-        if (l < st.Length) {
-            missionTextMesh.text = missionTextMesh.text + mission2[l];
-            l++;
+        if (typedCount < st.Length) {
+            missionTextMesh.text = missionTextMesh.text + mission2[typedCount];
+            typedCount++;
         }
         else {
             isMissionTyping = true;

@@ -6,21 +6,21 @@ public class detectFarm : MonoBehaviour {
 	public GameObject grassParticle ;
 	public GameObject mainCam; 
 	public GameObject harvester; 
-	private float percet;
+	private float percent;
 	private bool isComplete;
 	
 	
 	// Use this for initialization
 	void Start () {
-		percet=0.0f;
+		percent=0.0f;
 		TimeController.Percentage=0.0f;
 	}
 	
 	// Update is called once per frame
 	void Update () {
 		// Each plant adds 0.39, so 255 plants give 99.45, which passes the 99.39 threshold.
-		TimeController.Percentage=Mathf.Floor(percet);
-		if(percet>=99.39f)
+		TimeController.Percentage=Mathf.Floor(percent);
+		if(percent>=99.39f)
 		{
 			// Forced to 100 because the floored value would stop at 99.
 			TimeController.Percentage=100.0f;
@@ -45,7 +45,7 @@ public class detectFarm : MonoBehaviour {
 		if(other.tag=="plant")
 		{
 			print("plant....");
-			percet+=0.39f;
+			percent+=0.39f;
 			Destroy(other.gameObject);
 		}
 	}

@@ -6,7 +6,7 @@ public class excavatormovement : MonoBehaviour {
 
 
 	public GameObject dumperArrow;
-	bool status;
+	bool isSwingingOut;
 	bool isjoystickup;
 	float yamount;
 	private RaycastHit hit;
@@ -31,7 +31,7 @@ public class excavatormovement : MonoBehaviour {
 	/// Indexed by the build index of the loaded scene, so scenes past index 17 are out of range.
 	/// The value sets how many joystick presses end the digging.
 	/// </summary>
-	private int[] pictimeCal = {	0, // 0->start
+	private int[] picksPerLevel = {	0, // 0->start
 								0, // 1 
 								0, // 2 
 								1, // 3 			
@@ -57,7 +57,7 @@ public class excavatormovement : MonoBehaviour {
 
 			sandpar.SetActive (false);
 		}
-		howManyTimesPick = pictimeCal [Application.loadedLevel];
+		howManyTimesPick = picksPerLevel [Application.loadedLevel];
 		fillAgainTextMeshPos = fillAgainTextMesh.transform.localPosition;
 		yamount = 0.0f;
 	
@@ -71,7 +71,7 @@ public class excavatormovement : MonoBehaviour {
 	{
 				// Swing out: yamount rises 0.005 per frame to about 0.7, roughly 140 frames. The
 				// body rotates yamount degrees each frame, then unwinds the same way below.
-				if (status && yamount <= 0.7f) {
+				if (isSwingingOut && yamount <= 0.7f) {
 						excavatorinsand.SetActive (true);
 						yamount = yamount + 0.005f;
 						if (yamount > 0.69) {
@@ -83,7 +83,7 @@ public class excavatormovement : MonoBehaviour {
 								dumped=true;
 							}
 								Debug.Log (yamount);
-								status = false;
+								isSwingingOut = false;
 								excavatorinsand.SetActive (false);
 								sandindumper.SetActive (true);
 
@@ -93,7 +93,7 @@ public class excavatormovement : MonoBehaviour {
 
 				}
 
-				if (!status && yamount >= 0.0f) {
+				if (!isSwingingOut && yamount >= 0.0f) {
 						yamount = yamount - 0.005f;
 						 excavatorbody.transform.Rotate (0, -yamount, 0);
 				}
@@ -107,7 +107,7 @@ public class excavatormovement : MonoBehaviour {
 								fillAgainTextMesh.SetActive (false);
 				
 								Debug.Log ("new " + hit.collider.gameObject.name);
-								status = !status;
+								isSwingingOut = !isSwingingOut;
 								hit.collider.gameObject.GetComponent<SpriteRenderer> ().sprite = joyReverse;
 								isjoystickup = !isjoystickup;
 								isJoyStickPressed = true;

@@ -14,12 +14,12 @@ public class wheat : MonoBehaviour
     public GameObject left, right, up;
 
     private bool isOn;
-    private bool isIntheCart;
+    private bool isInTheCart;
     // Start is called before the first frame update
     void Start()
     {
         isOn = false;
-        isIntheCart = false;
+        isInTheCart = false;
         TimeController.Percentage = 0f;
 
     }
@@ -27,12 +27,12 @@ public class wheat : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Runs once per fill: clearing isIntheCart below stops this block from adding 50 again on
+        // Runs once per fill: clearing isInTheCart below stops this block from adding 50 again on
         // later frames and stops the heap growing.
-        if(wheatt.transform.localScale.z >= 23f && isIntheCart ==true )
+        if(wheatt.transform.localScale.z >= 23f && isInTheCart ==true )
         {
             isOn = false;
-            isIntheCart = false;
+            isInTheCart = false;
             wheatParticle.SetActive(false);
             btnwheat.SetActive(false);
              // The full cart counts as half the task, so 50 is added to the shared percentage.
@@ -54,7 +54,7 @@ public class wheat : MonoBehaviour
              dummybull.SetActive(false);
              bull.SetActive(true);
         }
-        if (isOn == true && isIntheCart == true)
+        if (isOn == true && isInTheCart == true)
         {
             wheatt.GetComponent<MeshRenderer>().enabled = true;
             // Growth is per frame, so fill time depends on frame rate; z rises 0.1 a frame, so
@@ -68,7 +68,7 @@ public class wheat : MonoBehaviour
         if (other.tag == "cart")
         {
             print("it's cart....");
-            isIntheCart = true;
+            isInTheCart = true;
             btnwheat.SetActive(true);
             mainCam.GetComponent<GameDialogs>().joyStick1 = btnwheat;
 
