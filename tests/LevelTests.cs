@@ -8,8 +8,8 @@ using static Level;
 // The engine stand-in is one world: levels are played one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job of ../shared/jobs.md, through play's levels, then the branches they rest on.</summary>
-public class JobTests {
+/// <summary>One test for each thing the game does, through play's levels, then the branches they rest on.</summary>
+public class LevelTests {
 	static string Logged(Action play) {
 		var before = Console.Out;
 		var log = new StringWriter();
